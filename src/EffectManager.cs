@@ -108,7 +108,7 @@ public class EffectManager : MonoBehaviour
 
 	public GameObject Shot2DByTexture(Texture2D tex, Vector3 pos, int life)
 	{
-		GameObject obj = null;
+		GameObject obj = Shot2D((GameObject)Resources.Load("Prefab/Effect/Texture2D"), pos);
 		GameObject childObj = obj.transform.Find("Texture").gameObject;
 		childObj.GetComponent<UITexture>().mainTexture = tex;
 		childObj.transform.localScale = new Vector3((float)tex.width, (float)tex.height, 1f);
@@ -122,7 +122,7 @@ public class EffectManager : MonoBehaviour
 
 	public GameObject Shot2DLabel(string str, Vector3 pos, int life = -1, float size = 20)
 	{
-		GameObject obj = null;
+		GameObject obj = Shot2D((GameObject)Resources.Load("Prefab/Effect/Label2D"), pos);
 		obj.transform.FindChild ("Label").GetComponent<UILabel> ().text = str;
 		if (life > 0) {
 			obj.AddComponent<Effect> ();
@@ -133,7 +133,7 @@ public class EffectManager : MonoBehaviour
 
 	public GameObject Shot3DLabel(string str, Vector3 pos, Quaternion rot, int life = -1)
 	{
-		GameObject obj = null;
+		GameObject obj = Shot((GameObject)Resources.Load("Prefab/Effect/Label3D"), pos, rot);
 		obj.transform.FindChild ("Label").GetComponent<UILabel> ().text = str;
 		if (life > 0)
 		{

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GlobalAssetHolder : MonoBehaviour {
+
+	public Font mCnZhFont;
+}

@@ -1,0 +1,3 @@
+public interface IUseToggleDebug {
+	void SetDebugMode( bool isDebugMode );
+}

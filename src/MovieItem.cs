@@ -1,0 +1,5 @@
+public enum MovieItem {
+	Opening,
+	Ending,
+	EndingAfter
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class NovelEngine : MonoBehaviour {
+
+	string mNextImageStorage;
+
+	void Start() {
+		Global.gi().SetPlayingNovelEngine( this );
+	}
+
+	public void SetNextImageStorage( string storage ) {
+		mNextImageStorage = storage;
+	}
+
+	public string GetNextImageStorage() {
+		return mNextImageStorage;
+	}
+}

@@ -1,0 +1,5 @@
+public enum eAlignH {
+	eLeft = -1,
+	eAuto = 0,
+	eRight = 1
+}

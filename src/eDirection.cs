@@ -1,0 +1,6 @@
+public enum eDirection {
+	eLeft,
+	eRight,
+	eUp,
+	eDown
+}

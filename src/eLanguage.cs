@@ -1,0 +1,5 @@
+public enum eLanguage {
+	JpJa,
+	UsEn,
+	CnZh
+}

@@ -1,0 +1,5 @@
+public enum ePapyrusName {
+	Ball,
+	Club,
+	Ring
+}

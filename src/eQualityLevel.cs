@@ -1,0 +1,5 @@
+public enum eQualityLevel {
+	eLow,
+	eMiddle,
+	eHigh
+}

@@ -1,0 +1,4 @@
+public enum eStoreItem {
+	NoAd,
+	Num
+}
