@@ -73,8 +73,14 @@ public class AnimationManager {
 		}
 
 		void End( bool isRestore ) {
+			if ( Finish( isRestore ) ) {
+				Destroy( gameObject );
+			}
+		}
+
+		bool Finish( bool isRestore ) {
 			if ( mIsEnd ) {
-				return;
+				return false;
 			}
 			mIsEnd = true;
 			if ( mTarget ) {
@@ -84,10 +90,13 @@ public class AnimationManager {
 			if ( (object)mTarget != null && sPlayings.TryGetValue( mTarget, out playing ) && playing == this ) {
 				sPlayings.Remove( mTarget );
 			}
-			Destroy( gameObject );
+			return true;
 		}
 
 		void Update() {
+			if ( mIsEnd ) {
+				return;
+			}
 			if ( !mTarget ) {
 				End( false );
 				return;
@@ -97,6 +106,11 @@ public class AnimationManager {
 			} else {
 				End( mIsRestoreOnEnd );
 			}
+		}
+
+		// シーン切り替えなどでダミーごと消された時も go を戻す
+		void OnDestroy() {
+			Finish( true );
 		}
 	}
 }

@@ -16,8 +16,6 @@ public class FPSPanel : MonoBehaviour, IUseToggleDebug {
 		instance = this;
 		mFPSLabel = transform.Find("Label").GetComponent<UILabel>();
 		mSavingLabel = transform.Find("Saving").GetComponent<UILabel>();
-		mSavingLabel.text = "Saving...";
-		mSavingLabel.enabled = false;
 	}
 
 	public void SetDebugMode( bool isDebugMode ) {

@@ -39,9 +39,19 @@ namespace UnityEngine
 				{
 					if (Live(b) && b.mStarted) Send(b, "Update");
 				}
-				foreach (Coroutine co in sCoroutines.ToArray())
+				// Each coroutine steps once a frame; one that waits on a coroutine ending in this pass
+				// resumes in the next pass of the same frame.
+				HashSet<Coroutine> stepped = new HashSet<Coroutine>();
+				for (bool again = true; again; )
 				{
-					if (!co.mDone && co.Ready()) Run(co.Step);
+					again = false;
+					foreach (Coroutine co in sCoroutines.ToArray())
+					{
+						if (co.mDone || stepped.Contains(co) || !co.Ready()) continue;
+						stepped.Add(co);
+						Run(co.Step);
+						again = true;
+					}
 				}
 				sCoroutines.RemoveAll(c => c.mDone);
 				List<KeyValuePair<Object, float>> due = sPendingDestroy.FindAll(p => p.Value <= Time.time + 1e-4f);
