@@ -743,11 +743,11 @@ public class Global : MonoBehaviour {
 		
 		int count = Util.Count(waitSec);
 		while( count > 0 ) {
+			yield return new WaitForEndOfFrame();
 			count--;
 			if ( count <= 0 ) {
 				break;
 			}
-			yield return new WaitForEndOfFrame();
 		}
 	}
 
@@ -756,6 +756,7 @@ public class Global : MonoBehaviour {
 		int count = Util.Count(waitSec);
 		mIsWaitDecide = true;
 		while( mIsWaitDecide ) {
+			yield return new WaitForEndOfFrame();
 			// 待ち時間がない場合は Qで抜ける
 			if ( count > 0 ) {
 				count--;
@@ -763,8 +764,6 @@ public class Global : MonoBehaviour {
 					break;
 				}
 			}
-
-			yield return new WaitForEndOfFrame();
 		}
 	}
 

@@ -77,9 +77,8 @@ public class LayerManager : MonoBehaviour
             {
                 l.count--;
                 // Fade-out starts at -1, so after transitionTime - 1 more frames the layer is
-                // removed; a transitionTime of 1 or less never matches and the layer never reaches
-                // removal.
-                if (l.count == -l.transitionTime)
+                // removed; a transitionTime of 1 or less is removed on the first frame.
+                if (l.count <= -l.transitionTime)
                 {
                     destroyKeys.Add(kv.Key, kv.Value);
                 }
@@ -650,7 +649,7 @@ public class LayerManager : MonoBehaviour
                 if (attributes.ContainsKey("alpha"))
                 {
                     sl.alpha = int.Parse(attributes["alpha"]);
-                    TweenAlpha.Begin(sl.layer.gameObject, Util.Sec(time), sl.alpha);
+                    TweenAlpha.Begin(sl.layer.gameObject, Util.Sec(time), Util.Normal(sl.alpha));
                 }
             }
 
@@ -667,7 +666,7 @@ public class LayerManager : MonoBehaviour
                 if (attributes.ContainsKey("alpha"))
                 {
                     sl.alpha = int.Parse(attributes["alpha"]);
-                    TweenAlpha.Begin(sl.next.gameObject, Util.Sec(time), sl.alpha);
+                    TweenAlpha.Begin(sl.next.gameObject, Util.Sec(time), Util.Normal(sl.alpha));
                 }
             }
         }
@@ -741,8 +740,9 @@ public class LayerManager : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        // Restores the starting rotation; the temporary object is not destroyed here.
+        // Restores the starting rotation and destroys the temporary object.
         camera.transform.localRotation = Quaternion.Euler(trueEuler);
+        GameObject.Destroy(dummy);
     }
 
     /// <summary>
@@ -776,6 +776,14 @@ public class LayerManager : MonoBehaviour
                         AnimationManager.PlayOnceRelativeAnimation(back_t.gameObject, anim, true, false);
                     }
                 }
+            }
+        }
+        else if (layer == "SceneCamera")
+        {
+            AnimationClip anim = SLayer.getMoveanimClip(attributes);
+            if ((bool)anim && Camera.main)
+            {
+                StartCoroutine(ApplyMoveanimClipToCamera(Camera.main.gameObject, anim));
             }
         }
     }

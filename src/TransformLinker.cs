@@ -44,6 +44,9 @@ public class TransformLinker : MonoBehaviour
 		mFrom = from;
 		mToPos = to;
 		mTo = null;
+		// Built here, as Update rebuilds only when from moves (a from at the origin never would).
+		mFromPos = from.position;
+		mArrow.SetFromTo(mFromPos, to);
 		Update ();
 	}
 
