@@ -23,11 +23,6 @@ public class BetterList<T>
 	{
 		mItems.Add(item);
 	}
-
-	public T[] ToArray()
-	{
-		return mItems.ToArray();
-	}
 }
 
 public class ByteReader

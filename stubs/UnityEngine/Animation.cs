@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		Default,
 		Once,
-		Loop,
-		PingPong,
 		ClampForever,
 	}
 
@@ -75,7 +73,6 @@ namespace UnityEngine
 		readonly List<Binding> mBindings = new List<Binding>();
 
 		public WrapMode wrapMode;
-		public bool legacy;
 
 		public float length
 		{
@@ -153,8 +150,6 @@ namespace UnityEngine
 	{
 		readonly List<AnimationState> mStates = new List<AnimationState>();
 
-		public AnimationClip clip;
-
 		public AnimationState this[string stateName]
 		{
 			get { return mStates.Find(s => s.name == stateName); }
@@ -166,19 +161,6 @@ namespace UnityEngine
 		{
 			mStates.RemoveAll(s => s.name == newName);
 			mStates.Add(new AnimationState(clip, newName));
-		}
-
-		public bool Play()
-		{
-			if (clip == null)
-			{
-				return false;
-			}
-			if (this[clip.name] == null)
-			{
-				AddClip(clip, clip.name);
-			}
-			return Play(clip.name);
 		}
 
 		public bool Play(string animation)
@@ -219,20 +201,7 @@ namespace UnityEngine
 				}
 				s.time += Time.deltaTime * s.speed;
 				float len = s.length;
-				float t = s.time;
-				switch (s.wrapMode)
-				{
-				case WrapMode.Loop:
-					t = len > 0f ? t - Mathf.FloorToInt(t / len) * len : 0f;
-					break;
-				case WrapMode.PingPong:
-					t = len > 0f ? len - Mathf.Abs(t - Mathf.FloorToInt(t / (2f * len)) * 2f * len - len) : 0f;
-					break;
-				default:
-					t = Mathf.Min(t, len);
-					break;
-				}
-				s.clip.Sample(transform, t);
+				s.clip.Sample(transform, Mathf.Min(s.time, len));
 				if ((s.wrapMode == WrapMode.Once || s.wrapMode == WrapMode.Default) && s.time >= len)
 				{
 					s.enabled = false;

@@ -82,7 +82,6 @@ namespace UnityEngine
 			return (Object[])arr;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
-		public static T FindObjectOfType<T>() where T : Object { T[] all = FindObjectsOfType<T>(); return all.Length > 0 ? all[0] : null; }
 	}
 
 	public class GameObject : Object
@@ -300,11 +299,6 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public void StopCoroutine(Coroutine co) { if (co != null) co.mDone = true; }
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in Host.sCoroutines) if (co.mOwner == this) co.mDone = true;
-		}
 	}
 
 	public class YieldInstruction { }
@@ -360,7 +354,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return mLocalPosition; } set { mLocalPosition = value; } }
 		public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = value; } }
 		public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; } }
-		public Vector3 localEulerAngles { get { return mLocalRotation.eulerAngles; } set { mLocalRotation = Quaternion.Euler(value); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
