@@ -228,6 +228,9 @@ public class FrameJobsTests
 		Host.Frame();
 		Assert.True(System.IO.File.Exists(Application.persistentDataPath + "/save/save.dat"));
 		Assert.Contains("PlayOneShot: Success", Fresh.Logs);
+		Fresh.Start(null, false);
+		Host.Frame();
+		Assert.False(UI("FPSPanel/Label").GetComponent<UILabel>().enabled);
 	}
 	[Fact]
 	public void J19_UI3DPanelIsOnUI3DLayer()

@@ -22,9 +22,10 @@ public static class Fresh
 		return path;
 	}
 
-	public static Global Start(string dataPath = null)
+	public static Global Start(string dataPath = null, bool debugBuild = true)
 	{
 		Host.Reset();
+		Debug.isDebugBuild = debugBuild;
 		Global.isApplicationQuit = false;
 		Application.persistentDataPath = dataPath ?? NewDataPath();
 		Logs.Clear();

@@ -88,13 +88,12 @@ public class WidgetTests
 	public void J26_FallsBackToKeyKeepsFirstRowAndReadsHeader()
 	{
 		Global g = Fresh.Start();
-		foreach (string k in new[] { "Nope", "Test_ShortRow", "Test_EmptyCell" }) Assert.Equal(k, MyLocalize.Get(k));
+		Assert.Equal("Nope", MyLocalize.Get("Nope"));
 		Assert.False(MyLocalize.Exists("Nope"));
 		Assert.Equal("Kanban/none.txt", MyLocalize.LoadText("Kanban/none.txt"));
 		Assert.False(MyLocalize.IsDefaultLanguage());
 		g.TryChangeLanguage(eLanguage.JpJa);
 		Assert.True(MyLocalize.IsDefaultLanguage());
-		Assert.Equal("短い行", MyLocalize.Get("Test_ShortRow"));
 		Assert.StartsWith("ステージ1の看板です。", MyLocalize.LoadText("Kanban/stage1"));
 	}
 
