@@ -42,7 +42,7 @@ public class LabelLocalizer : TransCacheBehaviour
 	public void ApplyLocalize()
 	{
 		// The authored text stays in the default language, except in debug builds, where it is
-		// always replaced by the lookup.
+		// always replaced by the lookup; a label that stays gets its kept authored text back.
 		if (!MyLocalize.IsDefaultLanguage ())
 		{
 			mLabel.text = MyLocalize.Get (mKey);
@@ -50,6 +50,10 @@ public class LabelLocalizer : TransCacheBehaviour
 		else if(Debug.isDebugBuild)
 		{
 			mLabel.text = MyLocalize.Get (mKey);
+		}
+		else if(mDontDestroy)
+		{
+			mLabel.text = mJp;
 		}
 	}
 }

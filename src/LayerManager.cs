@@ -420,24 +420,24 @@ public class LayerManager : MonoBehaviour
         transform.parent.GetComponent<NovelEngine>().SetNextImageStorage(storage);
 
         // Left-right flipping is a 180° y rotation, up-down flipping is a v-inverted uvRect; with
-        // both the rotation is combined with an inverted uvRect that cancels it.
+        // both the rotation is combined with an inverted uvRect.
         if (fliplr)
         {
             if (flipud)
             {
-                img.uvRect = new Rect(0f, 0f, 1f, 1f);
+                img.uvRect = new Rect(0f, 1f, 1f, -1f);
                 img.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
             }
             else
             {
-                img.uvRect = new Rect(0f, 1f, 1f, -1f);
-                img.transform.localRotation = Quaternion.identity;
+                img.uvRect = new Rect(0f, 0f, 1f, 1f);
+                img.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
             }
         }
         else if (flipud)
         {
             img.uvRect = new Rect(0f, 1f, 1f, -1f);
-            img.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+            img.transform.localRotation = Quaternion.identity;
         }
         else
         {

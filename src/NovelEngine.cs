@@ -11,8 +11,4 @@ public class NovelEngine : MonoBehaviour {
 	public void SetNextImageStorage( string storage ) {
 		mNextImageStorage = storage;
 	}
-
-	public string GetNextImageStorage() {
-		return mNextImageStorage;
-	}
 }

@@ -44,9 +44,13 @@ public class TransformLinker : MonoBehaviour
 		mFrom = from;
 		mToPos = to;
 		mTo = null;
+		mIsUseTransLink = false;
 		// Built here, as Update rebuilds only when from moves (a from at the origin never would).
-		mFromPos = from.position;
-		mArrow.SetFromTo(mFromPos, to);
+		if (from != null)
+		{
+			mFromPos = from.position;
+			mArrow.SetFromTo(mFromPos, to);
+		}
 		Update ();
 	}
 

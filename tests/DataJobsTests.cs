@@ -62,14 +62,14 @@ public class DataJobsTests
 	[Fact]
 	public void SameLanguageIsRefusedAndBroadcastReappliesKeptLabels()
 	{
-		var g = Fresh.Start();
+		var g = Fresh.Start(null, false);
 		Assert.False(g.TryChangeLanguage(eLanguage.CnZh)); Assert.False(MyLocalize.IsDefaultLanguage());
-		UILabel L(bool keep) { var go = new GameObject(); var l = go.AddComponent<UILabel>(); var z = go.AddComponent<LabelLocalizer>(); z.mKey = "Title"; z.mDontDestroy = keep; return l; }
+		UILabel L(bool keep) { var go = new GameObject(); var l = go.AddComponent<UILabel>(); l.text = "authored"; var z = go.AddComponent<LabelLocalizer>(); z.mKey = "Title"; z.mDontDestroy = keep; return l; }
 		UILabel k = L(true), d = L(false); Host.Frame();
 		Assert.Equal("杂耍", k.text);
 		g.TryChangeLanguage(eLanguage.JpJa); g.BroadcastLangChanged();
 		Assert.True(MyLocalize.IsDefaultLanguage());
-		Assert.Equal("ジャグリング", k.text); Assert.Equal("杂耍", d.text);
+		Assert.Equal("authored", k.text); Assert.Equal("杂耍", d.text);
 	}
 
 	[Fact]

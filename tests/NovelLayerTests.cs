@@ -32,7 +32,6 @@ public class NovelLayerTests
 		Assert.Equal(1f, T()[0].alpha);
 		Assert.Equal("Sample0", T()[0].mainTexture.name);
 		Assert.Equal(new Vector3(400, 300, 0), P(0));
-		Assert.Equal("Texture/Sample0", eng.GetComponent<NovelEngine>().GetNextImageStorage());
 	}
 
 	[Fact]
@@ -149,14 +148,14 @@ public class NovelLayerTests
 	}
 
 	[Fact]
-	public void Image_FlipsEachGiveADistinctOrientation()
+	public void Image_FlipsGiveWhatTheirNamesSay()
 	{
 		var lm = New();
 		lm.doImage(D("storage", "Texture/Sample0", "layer", "0"));
 		lm.doImage(D("storage", "Texture/Sample0", "layer", "1", "fliplr", "true"));
 		lm.doImage(D("storage", "Texture/Sample0", "layer", "2", "flipud", "true"));
 		lm.doImage(D("storage", "Texture/Sample0", "layer", "3", "fliplr", "true", "flipud", "true"));
-		Assert.Equal(4, T().Select(t => t.uvRect.height + "," + t.transform.localRotation.eulerAngles.y).Distinct().Count());
+		Assert.Equal(new[] { "0,1,0", "0,1,180", "1,-1,0", "1,-1,180" }, T().Select(t => t.uvRect.y + "," + t.uvRect.height + "," + System.Math.Round(t.transform.localRotation.eulerAngles.y)));
 	}
 
 	[Fact]
@@ -173,7 +172,7 @@ public class NovelLayerTests
 		Assert.Single(T());
 		Assert.Equal(1f, T()[0].alpha);
 		Assert.Equal(new Vector3(400, 300, 0), P(0));
-		Assert.Equal("Texture/Sample0", eng.GetComponent<NovelEngine>().GetNextImageStorage());
+		Assert.Equal("Sample0", T()[0].mainTexture.name);
 		lm.doFreeimage(D("layer", "0"));
 		Host.Frame();
 		Assert.Equal(0.5f, T()[0].alpha, 2);

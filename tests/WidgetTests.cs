@@ -181,6 +181,15 @@ public class WidgetTests
 		Host.Frame();
 		Assert.Equal(new Vector3(0, 0, 5), LR(arr, "Tip").GetPosition(0));
 		Assert.True(arr != null);
+		GameObject b = new GameObject("B");
+		TransformLinker lk = Arrow().GetComponent<TransformLinker>();
+		lk.SetFromTo(b.transform, b.transform);
+		lk.SetFromTo(b.transform, new Vector3(2, 0, 0));
+		Host.Frame();
+		Assert.Equal(new Vector3(2, 0, 0), LR(lk.gameObject, "Tip").GetPosition(0));
+		arr.GetComponent<TransformLinker>().SetFromTo(null, Vector3.one);
+		Host.Frame();
+		Assert.True(arr == null);
 	}
 
 	[Fact]
