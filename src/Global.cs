@@ -1059,7 +1059,7 @@ public class Global : MonoBehaviour {
 		return saveData.IsHasPapyrus ( nameIdx, nameIdx_stageIdx );
 	}
 	public bool IsExistKanban(string stage_name) {
-		return mKanbanPathes.ContainsKey (stage_name) && mKanbanPathes[stage_name] != null;
+		return mKanbanPathes.ContainsKey (stage_name) && !string.IsNullOrEmpty (mKanbanPathes[stage_name]);
 	}
 	public bool IsReadKanban(string stage_name) {
 		return saveData.IsKanbanRead(stage_name);

@@ -23,6 +23,7 @@ public class LabelEffect : MonoBehaviour
 
 		// ClampForever holds the final pose after the clip ends.
 		clip.wrapMode = WrapMode.ClampForever;
+		clip.legacy = true;
 
 		// Clips built at runtime with SetCurve play on the legacy Animation component, added here.
 		gameObject.AddComponent (typeof(Animation));

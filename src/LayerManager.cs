@@ -326,8 +326,8 @@ public class LayerManager : MonoBehaviour
         }
         if (!inheritedFromLayer)
         {
-            // Returns without effect when storage cannot be loaded; on an inherited layer this
-            // load is skipped, so a bad storage fails later.
+            // Returns without effect when storage cannot be loaded; an inherited layer is checked
+            // below, before anything is made.
             Texture2D text = (Texture2D)Resources.Load(storage, typeof(Texture2D));
             if (!text)
             {
@@ -405,6 +405,11 @@ public class LayerManager : MonoBehaviour
                     fadedistance = 800;
                 }
             }
+        }
+
+        if (!Resources.Load(storage, typeof(Texture2D)))
+        {
+            return;
         }
 
         GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UI/NovelEngine/NovelUITexture"), Vector3.zero, Quaternion.identity);

@@ -75,7 +75,7 @@ public class MyInput : MonoBehaviour
 		}
 		else
 		{
-			if(mIsTouch)
+			if(mIsTouch && Input.touchCount == 0)
 			{
 				// A flick is judged on the last frame's movement at release, scaled by the short
 				// screen edge: on a 1080-pixel edge it needs over about 32 pixels in that frame.

@@ -66,6 +66,7 @@ public class SLayer {
 
 		AnimationClip clip = new AnimationClip();
 		clip.name = "moveanim";
+		clip.legacy = true;
 		if ( attributes.ContainsKey("x") ) {
 			clip.SetCurve( "", typeof(Transform), "localPosition.x", OutAndBackCurve( int.Parse( attributes["x"] ), sec ) );
 		}

@@ -106,6 +106,10 @@ public class TargetArrow : MonoBehaviour
 	public void SetDotLinker(GameObject dotOrigin)
 	{
 		int num = DIVISION;
+		foreach (var old in mDots)
+		{
+			GameObject.Destroy(old);
+		}
 		mDots.Clear();
 		for(int i = 0;i < num;i++)
 		{

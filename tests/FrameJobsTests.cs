@@ -10,7 +10,7 @@ public class FrameJobsTests
 	static int Ads(string s) => Fresh.Logs.FindAll(l => l.StartsWith(s)).Count;
 	static AnimationState Play(GameObject go)
 	{
-		var c = new AnimationClip { wrapMode = WrapMode.ClampForever };
+		var c = new AnimationClip { wrapMode = WrapMode.ClampForever, legacy = true };
 		var k = new AnimationCurve();
 		k.AddKey(0, 0);
 		k.AddKey(0.2f, 10);

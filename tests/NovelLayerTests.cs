@@ -165,6 +165,7 @@ public class NovelLayerTests
 		lm.doImage(D("storage", "Texture/Sample0", "layer", "0", "time", "4"));
 		Host.Frames(4);
 		lm.doImage(D("storage", "Texture/None", "layer", "1"));
+		lm.doImage(D("storage", "Texture/None", "layer", "0"));
 		lm.doFreeimage(D("layer", "5"));
 		lm.doLayopt(D("layer", "5", "alpha", "0"));
 		lm.doMoveanim(D("layer", "5", "x", "9"));

@@ -73,6 +73,7 @@ namespace UnityEngine
 		readonly List<Binding> mBindings = new List<Binding>();
 
 		public WrapMode wrapMode;
+		public bool legacy;
 
 		public float length
 		{
@@ -174,6 +175,12 @@ namespace UnityEngine
 			AnimationState state = this[animation];
 			if (state == null)
 			{
+				return false;
+			}
+			// As in the engine, the legacy component plays only clips marked legacy.
+			if (!state.clip.legacy)
+			{
+				Debug.LogWarningFormat("The AnimationClip '{0}' used by the Animation component '{1}' must be marked as Legacy.", state.clip.name, name);
 				return false;
 			}
 			Stop();
