@@ -13,7 +13,7 @@ public static class Program
 
 		Global global = Global.gi();
 		Host.Frame();
-		Say("Global started: language " + global.GetLanguateStr() + ", kanban count " + global.GetKanbanNum()
+		Say("Global started: language " + global.GetLanguageStr() + ", kanban count " + global.GetKanbanNum()
 			+ ", novel panel " + global.GetNovelPanel().name);
 
 		global.MyLoadLevel("Novel");

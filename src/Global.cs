@@ -103,7 +103,7 @@ public class Global : MonoBehaviour {
 	GameObject mLoadingUI;
 	Transform mTooltipPanel;
 	// About Stage Kanban Dictionary stage_id => res_path
-	Dictionary<string, string> mKanbanPathes = new Dictionary<string, string>();
+	Dictionary<string, string> mKanbanPaths = new Dictionary<string, string>();
 	Dictionary<int, string> mKanbanIdxToStageNames = new Dictionary<int, string>();
 
 	// About Stage Papyrus stage_id => papyrusIdx
@@ -653,11 +653,11 @@ public class Global : MonoBehaviour {
 			
 			ParticleSystem[] UsesParticles = (ParticleSystem[])Object.FindObjectsOfType(typeof(ParticleSystem));
 			
-			foreach ( ParticleSystem paricle in UsesParticles ) {
+			foreach ( ParticleSystem particle in UsesParticles ) {
 				if ( pauseState == ePauseState.eAllStop ) {
-					paricle.Pause();
+					particle.Pause();
 				} else {
-					paricle.Play();
+					particle.Play();
 				}
 			}
 			
@@ -810,8 +810,8 @@ public class Global : MonoBehaviour {
 
 
 		panelOffset = new Vector3 (
-			-(float)(int)alignH*panelOffset.x,
-			-(float)(int)alignV*panelOffset.y,
+			-(int)alignH*panelOffset.x,
+			-(int)alignV*panelOffset.y,
 			panelOffset.z );
 		
 		
@@ -842,25 +842,25 @@ public class Global : MonoBehaviour {
 	}
 
 	IEnumerator WaitPlayOnceRelativeAnimationCR( GameObject go, AnimationState waitAnimation) {
-		bool isInterRupt = false;
+		bool isInterrupted = false;
 		
 		while ( waitAnimation.normalizedTime < 1.0f ) {
 			// アニメーションが止まったら..処理も止める
 			if ( ! waitAnimation.enabled ) {
-				isInterRupt = true;
+				isInterrupted = true;
 				break;
 			}
 			yield return new WaitForSeconds(0.03f);
 			
 			// 消されてたら
 			if ( !waitAnimation ) {
-				isInterRupt = true;
+				isInterrupted = true;
 				break;
 			}
 		}
 
 		// 最後まで待った
-		if ( !isInterRupt ) {
+		if ( !isInterrupted ) {
 			AnimationManager.StopOnceRelativeAnimation ( go );
 		}
 	}
@@ -870,7 +870,7 @@ public class Global : MonoBehaviour {
 		return UnityEngine.SceneManagement.SceneManager.GetActiveScene ().name;
 	}
 
-	public string GetLanguateStr() {
+	public string GetLanguageStr() {
 		return mSaveData.GetLanguageStr();
 	}
 
@@ -894,8 +894,7 @@ public class Global : MonoBehaviour {
 	}
 
 	public string GetKanbanStageName(int kanban_idx ) {
-		string ret = mKanbanIdxToStageNames[kanban_idx];
-		return ret;
+		return mKanbanIdxToStageNames[kanban_idx];
 	}
 	
 	public bool IsReadKanban( int kanban_idx ) {
@@ -905,7 +904,7 @@ public class Global : MonoBehaviour {
 	public string LoadKanbanText( int kanban_idx ) {
 
 		string stageName = GetKanbanStageName (kanban_idx);
-		string kanbanPath = mKanbanPathes [stageName];
+		string kanbanPath = mKanbanPaths [stageName];
 
 		return MyLocalize.LoadText (kanbanPath);
 	}
@@ -977,7 +976,7 @@ public class Global : MonoBehaviour {
 		var kanbanData = MiniJSON.Json.Deserialize(kanbanJsonStr) as Dictionary<string, object>;
 		var kanbanDic = (Dictionary<string, object>)kanbanData ["Dic"];
 
-		mKanbanPathes = new Dictionary<string, string>();
+		mKanbanPaths = new Dictionary<string, string>();
 		mKanbanIdxToStageNames = new Dictionary<int, string> ();
 		mKanbanNum = 0;
 		for (int i = 0; i < StageList.GetProductStageNum (); i++) {
@@ -991,7 +990,7 @@ public class Global : MonoBehaviour {
 
 			string kanbanPath = (string)kanbanDic [stageId];
 
-			mKanbanPathes.Add (stageId, kanbanPath);
+			mKanbanPaths.Add (stageId, kanbanPath);
 
 			// empty 看板 はインデックス付けしない
 			if (!string.IsNullOrEmpty( kanbanPath )) {
@@ -1003,23 +1002,23 @@ public class Global : MonoBehaviour {
 
 		
 		// パピルスのID付けデータをロード
-		TextAsset kanbanIdInfo = Resources.Load<TextAsset> ("SystemData/PapyrusInfo");
-		string kanbanIdJsonStr = kanbanIdInfo.text;
+		TextAsset papyrusInfo = Resources.Load<TextAsset> ("SystemData/PapyrusInfo");
+		string papyrusJsonStr = papyrusInfo.text;
 
 		
-		var kanbanIdData = MiniJSON.Json.Deserialize(kanbanIdJsonStr) as Dictionary<string, object>;
-		var kanbanIdDic = (Dictionary<string, object>)kanbanIdData ["Dic"];
+		var papyrusData = MiniJSON.Json.Deserialize(papyrusJsonStr) as Dictionary<string, object>;
+		var papyrusDic = (Dictionary<string, object>)papyrusData ["Dic"];
 		
 		mPapyrusIds = new Dictionary<string, int>();
-		foreach( string key in kanbanIdDic.Keys ) {
-			long num = (long)kanbanIdDic[key];
+		foreach( string key in papyrusDic.Keys ) {
+			long num = (long)papyrusDic[key];
 			mPapyrusIds.Add( key, (int)num );
 		}
 
 		List<KeyValuePair<string, int>> checkList = new List<KeyValuePair<string, int>> ();
 		foreach( KeyValuePair<string, int> pair in mPapyrusIds ) {
-			bool isDuplecatePair = checkList.Exists( x => x.Value == pair.Value );
-			if (isDuplecatePair) {
+			bool isDuplicatePair = checkList.Exists( x => x.Value == pair.Value );
+			if (isDuplicatePair) {
 				var existsPair = checkList.Find(x => x.Value == pair.Value);
 				Debug.LogErrorFormat("duplecate papyrus at {0}:{1}, {2}:{3}", existsPair.Key, existsPair.Value, pair.Key, pair.Value);
 				
@@ -1059,7 +1058,7 @@ public class Global : MonoBehaviour {
 		return saveData.IsHasPapyrus ( nameIdx, nameIdx_stageIdx );
 	}
 	public bool IsExistKanban(string stage_name) {
-		return mKanbanPathes.ContainsKey (stage_name) && !string.IsNullOrEmpty (mKanbanPathes[stage_name]);
+		return mKanbanPaths.ContainsKey (stage_name) && !string.IsNullOrEmpty (mKanbanPaths[stage_name]);
 	}
 	public bool IsReadKanban(string stage_name) {
 		return saveData.IsKanbanRead(stage_name);
@@ -1213,7 +1212,7 @@ public class Global : MonoBehaviour {
 	public void ShowSaveControlGui() {
 		// とりあえず動いていればいい感じ...
 
-		int proto_x = FRAMERATE_DEFAULT;
+		int proto_x = 30;
 		int proto_y = 120;
 		int proto_offset = 40;
 

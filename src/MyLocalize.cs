@@ -167,7 +167,7 @@ public class MyLocalize
         {
             if (langIdx >= values.Length)
             {
-                Debug.LogWarningFormat("[localize key:{0}] values[{1}] not contains value for [{3}(idx:{2})].", key, values.Length, langIdx, Global.gi().GetLanguateStr());
+                Debug.LogWarningFormat("[localize key:{0}] values[{1}] not contains value for [{3}(idx:{2})].", key, values.Length, langIdx, Global.gi().GetLanguageStr());
                 value = key;
                 return true;
             }
@@ -176,7 +176,7 @@ public class MyLocalize
 
             if (v == string.Empty)
             {
-                Debug.LogWarningFormat("key:{0} is not localized yet for lang[{1}].", key, Global.gi().GetLanguateStr());
+                Debug.LogWarningFormat("key:{0} is not localized yet for lang[{1}].", key, Global.gi().GetLanguageStr());
                 value = key;
                 return true;
             }
@@ -253,13 +253,13 @@ public class MyLocalize
     /// </summary>
     public static string LoadText(string text_path)
     {
-        var text_res_path = string.Format("Localization/Text/{0}/{1}", Global.gi().GetLanguateStr(), text_path);
+        var text_res_path = string.Format("Localization/Text/{0}/{1}", Global.gi().GetLanguageStr(), text_path);
         text_res_path = SoldanexStr.UnExtension(text_res_path);
         var texta = Resources.Load<TextAsset>(text_res_path);
 
         if (texta == null)
         {
-           Debug.LogWarningFormat("Text[{0}] is not found for lang[{1}]", text_path, Global.gi().GetLanguateStr());
+           Debug.LogWarningFormat("Text[{0}] is not found for lang[{1}]", text_path, Global.gi().GetLanguageStr());
             // The path itself comes back when the file is missing, so callers always receive a
             // string.
             return text_path;

@@ -56,7 +56,7 @@ public class DataJobsTests
 		var g = Fresh.Start();
 		Assert.True(g.IsNeedCnZhFont()); Assert.NotNull(g.GetCnZhFont());
 		Assert.True(g.TryChangeLanguage(eLanguage.UsEn));
-		Assert.Equal("UsEn", g.GetLanguateStr()); Assert.Equal("Juggling", LC.Label("Title")); Assert.False(g.IsNeedCnZhFont());
+		Assert.Equal("UsEn", g.GetLanguageStr()); Assert.Equal("Juggling", LC.Label("Title")); Assert.False(g.IsNeedCnZhFont());
 	}
 
 	[Fact]
