@@ -160,7 +160,7 @@ public class LayerManager : MonoBehaviour
         string storage = string.Empty;
 
         int layer = SHITEI_N;
-        float depth = -99999f;
+        float depth = SHITEI_N;
 
         int time = SHITEI_N;
         int fadetype = SHITEI_N;
@@ -241,11 +241,11 @@ public class LayerManager : MonoBehaviour
             }
             else if (kv.Key == "fliplr")
             {
-                fliplr = (kv.Value == "true" ? true : false);
+                fliplr = kv.Value == "true";
             }
             else if (kv.Key == "flipud")
             {
-                flipud = (kv.Value == "true" ? true : false);
+                flipud = kv.Value == "true";
             }
             else if (kv.Key == "alpha")
             {
@@ -290,7 +290,7 @@ public class LayerManager : MonoBehaviour
                     y = t + tex.mainTexture.height / 2;
                 }
 
-                if (depth == -99999f)
+                if (depth == SHITEI_N)
                 {
                     depth = (int)tex.transform.localPosition.z;
                 }
@@ -328,15 +328,15 @@ public class LayerManager : MonoBehaviour
         {
             // Returns without effect when storage cannot be loaded; an inherited layer is checked
             // below, before anything is made.
-            Texture2D text = (Texture2D)Resources.Load(storage, typeof(Texture2D));
-            if (!text)
+            Texture2D texture = (Texture2D)Resources.Load(storage, typeof(Texture2D));
+            if (!texture)
             {
 
                 return;
             }
 
-            int w = text.width;
-            int h = text.height;
+            int w = texture.width;
+            int h = texture.height;
 
             // 画像を直接中心座標で指定
             if (x == SHITEI_N && l != SHITEI_N)
@@ -359,7 +359,7 @@ public class LayerManager : MonoBehaviour
                 y = 300;
             }
 
-            if (depth == -99999f)
+            if (depth == SHITEI_N)
             {
                 // Higher layer numbers get a more negative z.
                 depth = -layer;
@@ -367,11 +367,11 @@ public class LayerManager : MonoBehaviour
 
             if (fadetype == SHITEI_N)
             {
-                fadetype = 0;
+                fadetype = (int)eFadeType.eAlpha;
             }
             if (time == SHITEI_N)
             {
-                if (fadetype == 0)
+                if (fadetype == (int)eFadeType.eAlpha)
                 {
                     // Alpha fades default to 1 frame, other fade types to FADE_DEFAULT_NONALPHA
                     // frames.
@@ -769,14 +769,14 @@ public class LayerManager : MonoBehaviour
         if (layer == "PanelBack")
         {
             AnimationClip anim = SLayer.getMoveanimClip(attributes);
-            if ((bool)anim)
+            if (anim)
             {
                 NGUIPanelManager[] findPanelManagers = (NGUIPanelManager[])FindObjectsOfType(typeof(NGUIPanelManager));
                 foreach (NGUIPanelManager npm in findPanelManagers)
                 {
                     // Panels without a "Back" child are skipped.
                     Transform back_t = npm.transform.FindChild("Back");
-                    if ((bool)back_t)
+                    if (back_t)
                     {
                         AnimationManager.PlayOnceRelativeAnimation(back_t.gameObject, anim, true, false);
                     }
@@ -786,7 +786,7 @@ public class LayerManager : MonoBehaviour
         else if (layer == "SceneCamera")
         {
             AnimationClip anim = SLayer.getMoveanimClip(attributes);
-            if ((bool)anim && Camera.main)
+            if (anim && Camera.main)
             {
                 StartCoroutine(ApplyMoveanimClipToCamera(Camera.main.gameObject, anim));
             }
