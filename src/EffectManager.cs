@@ -94,16 +94,16 @@ public class EffectManager : MonoBehaviour
 	
 	public GameObject Set2DByTexture(Texture2D tex, Vector3 pos, float scale = 1f)
 	{
-		GameObject etc = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UI/UITexture"));
+		GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UI/UITexture"));
 		Transform parentNode = Global.gi ().GetNovelPanel ().transform;
-		etc.GetComponent<UITexture> ().mainTexture = tex;
-		etc.transform.parent = parentNode;
-		etc.transform.localPosition = pos;
-		etc.transform.localRotation = Quaternion.identity;
+		obj.GetComponent<UITexture> ().mainTexture = tex;
+		obj.transform.parent = parentNode;
+		obj.transform.localPosition = pos;
+		obj.transform.localRotation = Quaternion.identity;
 		// The UI texture is sized in pixels: a 256x128 texture at scale 0.5 gets a localScale of
 		// 128 x 64.
-		etc.transform.localScale = new Vector3(tex.width * scale, tex.height * scale, 1f);
-		return etc;
+		obj.transform.localScale = new Vector3(tex.width * scale, tex.height * scale, 1f);
+		return obj;
 	}
 
 	public GameObject Shot2DByTexture(Texture2D tex, Vector3 pos, int life)
@@ -111,7 +111,7 @@ public class EffectManager : MonoBehaviour
 		GameObject obj = Shot2D((GameObject)Resources.Load("Prefab/Effect/Texture2D"), pos);
 		GameObject childObj = obj.transform.Find("Texture").gameObject;
 		childObj.GetComponent<UITexture>().mainTexture = tex;
-		childObj.transform.localScale = new Vector3((float)tex.width, (float)tex.height, 1f);
+		childObj.transform.localScale = new Vector3(tex.width, tex.height, 1f);
 		if (life > 0)
 		{
 			obj.AddComponent<Effect>();

@@ -62,7 +62,6 @@ public class TargetArrow : MonoBehaviour
 		{
 			dot.GetComponent<ParticleSystem> ().startColor = c;
 		}
-		mLine.SetColors (c, c);
 	}
 
 	void Update()
@@ -105,13 +104,12 @@ public class TargetArrow : MonoBehaviour
 
 	public void SetDotLinker(GameObject dotOrigin)
 	{
-		int num = DIVISION;
 		foreach (var old in mDots)
 		{
 			GameObject.Destroy(old);
 		}
 		mDots.Clear();
-		for(int i = 0;i < num;i++)
+		for(int i = 0;i < DIVISION;i++)
 		{
 			GameObject dot = GameObject.Instantiate<GameObject>(dotOrigin);
 			Transform dotTrans = dot.transform;
@@ -146,7 +144,7 @@ public class TargetArrow : MonoBehaviour
 		for(int i = 0; i <= DIVISION; i++)
 		{
 			// The body stops where the tip begins, so the two do not overlap.
-			float rate = (float)i / (float)DIVISION * (1f - tipRate);
+			float rate = (float)i / DIVISION * (1f - tipRate);
 			Vector3 p = mLinePath.GetPointAtTime(rate);
 			mLine.SetPosition(i, p);
 			mLinePoints.Add(p);
