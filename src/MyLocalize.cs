@@ -255,9 +255,9 @@ public class MyLocalize
     {
         var text_res_path = string.Format("Localization/Text/{0}/{1}", Global.gi().GetLanguageStr(), text_path);
         text_res_path = SoldanexStr.UnExtension(text_res_path);
-        var texta = Resources.Load<TextAsset>(text_res_path);
+        var textAsset = Resources.Load<TextAsset>(text_res_path);
 
-        if (texta == null)
+        if (textAsset == null)
         {
            Debug.LogWarningFormat("Text[{0}] is not found for lang[{1}]", text_path, Global.gi().GetLanguageStr());
             // The path itself comes back when the file is missing, so callers always receive a
@@ -265,6 +265,6 @@ public class MyLocalize
             return text_path;
         }
 
-        return texta.text;
+        return textAsset.text;
     }
 }

@@ -5,7 +5,7 @@ public class EffectTests
 	static Vector3 P = new Vector3(10, 20, 0);
 	static int N() => Object.FindObjectsOfType<Transform>().Length;
 	[Fact]
-	public void J20_ShotsSpawnPrefabsAtPos()
+	public void ShotsSpawnPrefabsAtPos()
 	{
 		Transform np = Fresh.Start().GetNovelPanel();
 		var m = EffectManager.gi();

@@ -23,7 +23,7 @@ public class NovelLayerTests
 	static Vector3 P(int i) => T()[i].transform.localPosition;
 
 	[Fact]
-	public void J21_ImageFadesInAtDefaultsAndTellsNovelEngine()
+	public void ImageFadesInAtDefaultsAndTellsNovelEngine()
 	{
 		var lm = New();
 		lm.doImage(D("storage", "Texture/Sample0", "layer", "0"));
@@ -35,7 +35,7 @@ public class NovelLayerTests
 	}
 
 	[Fact]
-	public void J22_FreeimageAtDefaultTimeRemovesLayerNextFrame()
+	public void FreeimageAtDefaultTimeRemovesLayerNextFrame()
 	{
 		var lm = New();
 		lm.doImage(D("storage", "Texture/Sample0", "layer", "0"));
@@ -46,7 +46,7 @@ public class NovelLayerTests
 	}
 
 	[Fact]
-	public void J23_LayoptAtOnceAndOverTime()
+	public void LayoptAtOnceAndOverTime()
 	{
 		var lm = New();
 		lm.doImage(D("storage", "Texture/Sample0", "layer", "0"));
@@ -64,7 +64,7 @@ public class NovelLayerTests
 	}
 
 	[Fact]
-	public void J24_MoveanimOnBaseMovesLayerBackAndCameraAndComesBack()
+	public void MoveanimOnBaseMovesLayerBackAndCameraAndComesBack()
 	{
 		var lm = New();
 		var cam = new GameObject("Cam");

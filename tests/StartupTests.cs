@@ -4,7 +4,7 @@ using Xunit;
 public class StartupTests
 {
 	[Fact]
-	public void J1_StartUpBuildsUiLoadsDataAndRequestsAnAd()
+	public void StartUpBuildsUiLoadsDataAndRequestsAnAd()
 	{
 		Global global = Fresh.Start();
 		Assert.Equal("NovelPanel", global.GetNovelPanel().name);

@@ -24,7 +24,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J25_PressIsTouchDownForOneFrameAndCanBeTaken()
+	public void PressIsTouchDownForOneFrameAndCanBeTaken()
 	{
 		Fresh.Start();
 		MyInput m = MyInput.gi();
@@ -40,7 +40,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J25_FastReleaseFlicksInItsDirectionSlowDoesNot()
+	public void FastReleaseFlicksInItsDirectionSlowDoesNot()
 	{
 		Fresh.Start();
 		MyInput m = Touches(new[] { T(300, 300) }, new[] { T(200, 310) }, new Touch[0]);
@@ -53,7 +53,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J25_TwoTouchesPanAndPinchWheelStepsAndSpace()
+	public void TwoTouchesPanAndPinchWheelStepsAndSpace()
 	{
 		Fresh.Start();
 		Input.touchSupported = true;
@@ -75,7 +75,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J26_GetFormatAndLoadTextInTheCurrentLanguage()
+	public void GetFormatAndLoadTextInTheCurrentLanguage()
 	{
 		Fresh.Start();
 		Assert.Equal("杂耍", LC.Label("Title"));
@@ -85,7 +85,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J26_FallsBackToKeyKeepsFirstRowAndReadsHeader()
+	public void FallsBackToKeyKeepsFirstRowAndReadsHeader()
 	{
 		Global g = Fresh.Start();
 		Assert.Equal("Nope", MyLocalize.Get("Nope"));
@@ -98,7 +98,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J27_LocalizersApplyTheLanguageAndRemoveThemselves()
+	public void LocalizersApplyTheLanguageAndRemoveThemselves()
 	{
 		Fresh.Start();
 		LabelLocalizer l;
@@ -113,7 +113,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J27_DefaultLanguageKeepsAuthoredTextOutsideDebugBuilds()
+	public void DefaultLanguageKeepsAuthoredTextOutsideDebugBuilds()
 	{
 		Global g = Fresh.Start();
 		g.TryChangeLanguage(eLanguage.JpJa);
@@ -129,7 +129,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J28_LabelSlidesUpIntoPlaceAndHolds()
+	public void LabelSlidesUpIntoPlaceAndHolds()
 	{
 		Fresh.Start();
 		GameObject go = new GameObject("E"), child = new GameObject("Label");
@@ -146,7 +146,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J29_ArrowArchesBetweenTwoTransformsAndFollowsThem()
+	public void ArrowArchesBetweenTwoTransformsAndFollowsThem()
 	{
 		Fresh.Start();
 		GameObject a = new GameObject("A"), b = new GameObject("B"), arr = Arrow();
@@ -173,7 +173,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J29_ArrowToAFixedPointFromTheOrigin()
+	public void ArrowToAFixedPointFromTheOrigin()
 	{
 		Fresh.Start();
 		GameObject arr = Arrow();
@@ -193,7 +193,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J29_DotsMoveAlongThePathAndTakeTheColour()
+	public void DotsMoveAlongThePathAndTakeTheColour()
 	{
 		Fresh.Start();
 		GameObject arr = Arrow(), dot = new GameObject("Dot");
@@ -215,7 +215,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J30_TraceFollowsWithTheOffsetUntilTheTargetIsGone()
+	public void TraceFollowsWithTheOffsetUntilTheTargetIsGone()
 	{
 		Fresh.Start();
 		GameObject t = new GameObject("T");
@@ -230,7 +230,7 @@ public class WidgetTests
 	}
 
 	[Fact]
-	public void J31_TimeoutMapsToItsLabelOtherErrorsDoNot()
+	public void TimeoutMapsToItsLabelOtherErrorsDoNot()
 	{
 		string label;
 		Assert.True(SoldanexException.TryHandleNcmbException(new NCMBException("The request timed out"), out label));

@@ -4,14 +4,14 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-public class DataJobsTests
+public class DataTests
 {
 	class Gui : MonoBehaviour { void Update() { Global.gi().ShowSaveControlGui(); } }
 	static Global Named(string n) { var g = Fresh.Start(); Assert.True(g.SetupNamedSave(n)); return g; }
 	static string SaveWith(int n) { Fresh.Start().SetNovelPathReadCounts("k", n); return Application.persistentDataPath; }
 
 	[Fact]
-	public void J2_SaveIsReadBackByTheNextStart()
+	public void SaveIsReadBackByTheNextStart()
 	{
 		var g = Fresh.Start(); var p = Application.persistentDataPath;
 		g.saveData.EnableItem(eStoreItem.NoAd); g.Save();
@@ -42,7 +42,7 @@ public class DataJobsTests
 	}
 
 	[Fact]
-	public void J3_ReadCountsAreSavedWhenSet()
+	public void ReadCountsAreSavedWhenSet()
 	{
 		var g = Fresh.Start(SaveWith(4));
 		Assert.Equal(4, g.GetNovelPathReadCounts("k"));
@@ -51,7 +51,7 @@ public class DataJobsTests
 	}
 
 	[Fact]
-	public void J12_ChangedLanguageChangesLookups()
+	public void ChangedLanguageChangesLookups()
 	{
 		var g = Fresh.Start();
 		Assert.True(g.IsNeedCnZhFont()); Assert.NotNull(g.GetCnZhFont());
@@ -73,7 +73,7 @@ public class DataJobsTests
 	}
 
 	[Fact]
-	public void J13_ProgressOfANamedSave()
+	public void ProgressOfANamedSave()
 	{
 		var g = Named("2");
 		Assert.Equal(2, g.CalcOpenMaxLevelIdx()); Assert.Equal(2, g.CalcClearLevelNum()); Assert.Equal(1, g.CalcClearLevelInRange(1));
@@ -98,21 +98,21 @@ public class DataJobsTests
 	}
 
 	[Fact]
-	public void J14_ShareCollectionLogsCountsHashtagAndUrl()
+	public void ShareCollectionLogsCountsHashtagAndUrl()
 	{
 		Named("2").ShareCollection();
 		Assert.Contains("Share: " + string.Format(LC.Label("Share_Collection"), 0, 6, 0, 5, 1, 3, 2, 3) + " #" + LC.Label("Share_HashTag") + " " + LC.Label("Share_AppUrl"), Fresh.Logs);
 	}
 
 	[Fact]
-	public void J15_PrivilegeEnablesEveryItem()
+	public void PrivilegeEnablesEveryItem()
 	{
 		var g = Fresh.Start(); Assert.False(g.saveData.HasItem(eStoreItem.NoAd));
 		g.ApplyPrivilege(); Assert.True(g.saveData.HasItem(eStoreItem.NoAd));
 	}
 
 	[Fact]
-	public void J16_SaveControlButtonsLoadNamedSavesAndFlipAds()
+	public void SaveControlButtonsLoadNamedSavesAndFlipAds()
 	{
 		var g = Fresh.Start(); var go = new GameObject(); Object.DontDestroyOnLoad(go); go.AddComponent<Gui>();
 		int Click(string b) { GUI.Click(b); Host.Frame(); Assert.True(g.IsLoadingLevel()); Host.Frames(60); return g.CalcClearLevelNum(); }
@@ -133,7 +133,7 @@ public class DataJobsTests
 	}
 
 	[Fact]
-	public void J17_QualityFollowsTheSave()
+	public void QualityFollowsTheSave()
 	{
 		var g = Fresh.Start(); g.ApplyQualitySettings(); Assert.Equal(2, QualitySettings.GetQualityLevel());
 		g.saveData.mSettings.mQualityLevel = eQualityLevel.eLow; g.ApplyQualitySettings();

@@ -3,7 +3,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 using PS = Global.ePauseState;
-public class FrameJobsTests
+public class FrameTests
 {
 	class R : MonoBehaviour { public int at = -1; public IEnumerator W(Coroutine c) { yield return c; at = Time.frameCount; } }
 	static Transform UI(string p) => GameObject.Find("UIRoot2DNovel").transform.Find(p);
@@ -18,7 +18,7 @@ public class FrameJobsTests
 		return AnimationManager.PlayOnceRelativeAnimation(go, c, false, true);
 	}
 	[Fact]
-	public void J4_LoadLevelChangesSceneBehindLoadingScreen()
+	public void LoadLevelChangesSceneBehindLoadingScreen()
 	{
 		var g = Fresh.Start();
 		var junk = new GameObject("junk");
@@ -43,7 +43,7 @@ public class FrameJobsTests
 		Assert.Null(UI("Loading(Clone)"));
 	}
 	[Fact]
-	public void J5_BannerMovesFpsPanelAndInterstitialIsShownThenRequestedAgain()
+	public void BannerMovesFpsPanelAndInterstitialIsShownThenRequestedAgain()
 	{
 		var g = Fresh.Start();
 		var fps = UI("FPSPanel");
@@ -79,7 +79,7 @@ public class FrameJobsTests
 		Assert.Equal(0, Ads("Banner") + Ads("Interstitial"));
 	}
 	[Fact]
-	public void J6_PauseStopsParticlesAndLoopSoundsButModel()
+	public void PauseStopsParticlesAndLoopSoundsButModel()
 	{
 		var g = Fresh.Start();
 		var go = new GameObject("p");
@@ -120,7 +120,7 @@ public class FrameJobsTests
 		Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<Transform>(), t => t.name == "o(Clone)").Length);
 	}
 	[Fact]
-	public void J7_PlaySpeedIsProductOfRates()
+	public void PlaySpeedIsProductOfRates()
 	{
 		var g = Fresh.Start();
 		g.mViewPlaySpeedDirectionRate = 2;
@@ -132,7 +132,7 @@ public class FrameJobsTests
 		Assert.Equal(1 / 90f, g.GetDeltaTimeWithReverseSpeed(), 5);
 	}
 	[Fact]
-	public void J8_WaitsEndAfterCountFramesOrOnDecide()
+	public void WaitsEndAfterCountFramesOrOnDecide()
 	{
 		var g = Fresh.Start();
 		var r = new GameObject("r").AddComponent<R>();
@@ -157,7 +157,7 @@ public class FrameJobsTests
 		Assert.NotEqual(-1, r.at);
 	}
 	[Fact]
-	public void J9_TooltipSitsByCursorQuarterAndGrows()
+	public void TooltipSitsByCursorQuarterAndGrows()
 	{
 		var g = Fresh.Start();
 		var cam = UI("2DCamera").GetComponent<Camera>();
@@ -183,7 +183,7 @@ public class FrameJobsTests
 		Assert.False(t);
 	}
 	[Fact]
-	public void J10_GrayBackSwitchesSprite()
+	public void GrayBackSwitchesSprite()
 	{
 		var g = Fresh.Start();
 		var s = UI("GrayPanel/GrayBack").GetComponent<UISprite>();
@@ -193,7 +193,7 @@ public class FrameJobsTests
 		Assert.False(s.enabled);
 	}
 	[Fact]
-	public void J11_WaitStopsRelativeAnimationAtItsEndNotWhenStopped()
+	public void WaitStopsRelativeAnimationAtItsEndNotWhenStopped()
 	{
 		var g = Fresh.Start();
 		var go = new GameObject("go");
@@ -213,7 +213,7 @@ public class FrameJobsTests
 		Assert.Equal(10f, go.transform.localPosition.x);
 	}
 	[Fact]
-	public void J18_DebugKeysToggleDrawAndSave()
+	public void DebugKeysToggleDrawAndSave()
 	{
 		var g = Fresh.Start();
 		var lab = UI("FPSPanel/Label").GetComponent<UILabel>();
@@ -233,7 +233,7 @@ public class FrameJobsTests
 		Assert.False(UI("FPSPanel/Label").GetComponent<UILabel>().enabled);
 	}
 	[Fact]
-	public void J19_UI3DPanelIsOnUI3DLayer()
+	public void UI3DPanelIsOnUI3DLayer()
 	{
 		var p = Fresh.Start().GetUI3DPanel();
 		Assert.Equal(Global.LAYER_UI3D, p.gameObject.layer);
