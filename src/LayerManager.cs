@@ -256,6 +256,14 @@ public class LayerManager : MonoBehaviour
                 bright = int.Parse(kv.Value);
             }
         }
+        // Returns without effect when storage cannot be loaded, also on a layer that already
+        // shows an image.
+        Texture2D texture = (Texture2D)Resources.Load(storage, typeof(Texture2D));
+        if (!texture)
+        {
+
+            return;
+        }
         bool inheritedFromLayer = false;
         // 出力レイヤーに既に画像がある場合
         if (mLayers.ContainsKey(layer))
@@ -326,15 +334,6 @@ public class LayerManager : MonoBehaviour
         }
         if (!inheritedFromLayer)
         {
-            // Returns without effect when storage cannot be loaded; an inherited layer is checked
-            // below, before anything is made.
-            Texture2D texture = (Texture2D)Resources.Load(storage, typeof(Texture2D));
-            if (!texture)
-            {
-
-                return;
-            }
-
             int w = texture.width;
             int h = texture.height;
 
@@ -407,18 +406,13 @@ public class LayerManager : MonoBehaviour
             }
         }
 
-        if (!Resources.Load(storage, typeof(Texture2D)))
-        {
-            return;
-        }
-
         GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UI/NovelEngine/NovelUITexture"), Vector3.zero, Quaternion.identity);
 
         Util.SetParentWithLocal(obj, GameObject.Find("NovelPanel"));
         obj.transform.localScale = Vector3.one;
 
         var img = obj.transform.FindChild("UITexture").GetComponent<UITexture>();
-        img.mainTexture = (Texture2D)Resources.Load(storage, typeof(Texture2D));
+        img.mainTexture = texture;
         img.transform.localPosition = new Vector3(x, y, depth);
         // The texture's transform is scaled to the pixel size of the picture.
         img.transform.localScale = new Vector3(img.mainTexture.width, img.mainTexture.height, 1f);
